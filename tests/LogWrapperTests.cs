@@ -1,13 +1,12 @@
 using System.IO;
 using Xunit;
 using Log = LogWrapper.LogWrapper;
+using static Tests.Native;
 
 namespace Tests
 {
     public class LogWrapperTests
     {
-        static char[] Text(string s) => (s + "\0").ToCharArray();
-
         static string WriteLog()
         {
             string name = Path.GetTempFileName();

@@ -91,15 +91,15 @@ namespace CoreWrapper
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=9), Out()] char[] Access, int AccSize);
 
 	    /// <summary>
-	    /// The extra out subIndex shifts every buffer one place to the right compared with GetODC,
-	    /// hence the odd SizeParamIndex values.
+	    /// The extra ODindex and out subIndex shift every buffer two places to the right compared
+	    /// with GetODC; each SizeParamIndex points at the size that follows its buffer.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
 	    public static extern CANopenConfStatus GetSubODAtC(int ArrayIndex, int ODindex, out int subIndex,
-    						[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=3), Out()] char[] LowLimit, int LLSize, 
-						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=5), Out()] char[] HighLimit, int HLSize, 
-						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=7), Out()] char[] Default, int DefSize, out short DataType,
-						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=9), Out()] char[] Access, int AccSize);
+    						[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=4), Out()] char[] LowLimit, int LLSize, 
+						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=6), Out()] char[] HighLimit, int HLSize, 
+						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=8), Out()] char[] Default, int DefSize, out short DataType,
+						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=11), Out()] char[] Access, int AccSize);
 
 
 	    /// <summary>
@@ -389,17 +389,17 @@ namespace CoreWrapper
 	    public static extern CANopenConfStatus ReadAllDictionaryObjectsToMemoryC();
 
 	    /// <summary>
-	    /// Declared as a single char despite the 512 SizeConst, so only one character reaches the
-	    /// native side.
+	    /// Writes the in-memory dictionary to the DCF file named by the '\0'-terminated dcfFileName.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus WriteAllDictionaryObjectsToDCFFileC([MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=512), In()] char dcfFileName);
+	    public static extern CANopenConfStatus WriteAllDictionaryObjectsToDCFFileC([MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=512), In()] char[] dcfFileName);
 
 	    /// <summary>
-	    /// Same single char declaration as WriteAllDictionaryObjectsToDCFFileC.
+	    /// Reads a DCF file into the in-memory dictionary; the file name as in
+	    /// WriteAllDictionaryObjectsToDCFFileC.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus OpenDCFFileC([MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=512), In()] char dcfFileName);
+	    public static extern CANopenConfStatus OpenDCFFileC([MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=512), In()] char[] dcfFileName);
 
 	    /// <summary>
 	    /// Only tells the tool which new ID to talk to; RescanNewNodeIdC then finds the node there.
