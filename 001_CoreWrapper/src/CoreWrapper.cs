@@ -10,32 +10,31 @@ namespace CoreWrapper
 
 	    /// <summary>
 	    /// The native side writes into a fixed 256-element buffer; the StringSize passed should not
-	    /// exceed the array length or the marshaller copies past it.
+	    /// exceed the array length or the marshaller copies past it. SizeParamIndex names StringSize:
+	    /// without it Mono takes Funktion, parameter 0, for the size and throws "Not implemented".
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus GetCoreData(out CALLBACK_INFORMATION Funktion, [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=256), Out()] char[] StringData, int StringSize);
+	    public static extern CANopenConfStatus GetCoreData(out CALLBACK_INFORMATION Funktion, [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=256, SizeParamIndex=2), Out()] char[] StringData, int StringSize);
 
 	    /// <summary>
 	    /// Same buffer rule as GetCoreData, but the size is unsigned here, so a negative size
 	    /// cannot be passed.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus GetMessageInfo(out CALLBACK_INFORMATION Funktion, [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=256), Out()] char[] StringData, uint StringSize);
+	    public static extern CANopenConfStatus GetMessageInfo(out CALLBACK_INFORMATION Funktion, [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeConst=256, SizeParamIndex=2), Out()] char[] StringData, uint StringSize);
 
 	    /// <summary>
-	    /// SizeParamIndex points at FileName itself, the seventh parameter, not at a length
-	    /// argument, so the marshalled buffer size comes from the array contents and not from a
-	    /// separate count.
+	    /// FileName has no length argument, so the marshalled buffer size comes from the array
+	    /// itself; it receives the proposed DCF file name.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus StartAutoConfC(bool FirstAlert, bool SecondAlert, bool ForceInteractive, bool ForceCustomGUI,[MarshalAs(UnmanagedType.Bool)]bool CopyToDCF,[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=6), Out()] char[] FileName);
+	    public static extern CANopenConfStatus StartAutoConfC(bool FirstAlert, bool SecondAlert, bool ForceInteractive, bool ForceCustomGUI,[MarshalAs(UnmanagedType.Bool)]bool CopyToDCF,[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1), Out()] char[] FileName);
 
         /// <summary>
-        /// Takes a single char, not an array, so only one character is marshalled rather than a
-        /// file name string.
+        /// Takes the '\0'-terminated name of the cfg file to verify the node against.
         /// </summary>
         [DllImport("CANopenConf.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern CANopenConfStatus StartAutoVerifyC(char cfgFileName);
+        public static extern CANopenConfStatus StartAutoVerifyC([MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1), In()] char[] cfgFileName);
 
 	    /// <summary>
 	    /// Every output buffer is followed by its own length argument; SizeParamIndex values count
@@ -417,9 +416,9 @@ namespace CoreWrapper
 	    public static extern CANopenConfStatus ForceSetNewBaudRateC(int NewBaudRate);
 
 	    /// <summary>
-	    /// FileName is a single char passed by value, so nothing is written back to the caller.
+	    /// Answers OPEN_PICTURE: FileName receives the picture file name, FileNameSize is its length.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus GetImageFileNameC(char FileName, UInt32 FileNameSize);
+	    public static extern CANopenConfStatus GetImageFileNameC([MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=1), Out()] char[] FileName, UInt32 FileNameSize);
    }
 }
