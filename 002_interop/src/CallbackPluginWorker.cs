@@ -133,9 +133,9 @@ namespace interop
 
     public delegate Status ReadAllDictionaryObjectsToMemoryDelegate();
 
-    public delegate Status WriteAllDictionaryObjectsToDCFFileDelegate(char dcfFileName);
+    public delegate Status WriteAllDictionaryObjectsToDCFFileDelegate(char[] dcfFileName);
 
-    public delegate Status OpenDCFFileDelegate(char dcfFileName);
+    public delegate Status OpenDCFFileDelegate(char[] dcfFileName);
 
     public delegate Status RescanNodeIdDelegate();
 
