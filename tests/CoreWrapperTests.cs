@@ -13,7 +13,7 @@ namespace Tests
         int error;
 
         /// <summary>A fresh core that has found the node (id 1) at its bit rate.</summary>
-        public static void StartSession()
+        internal static void StartSession()
         {
             Core.InitializeC();
             Assert.Equal(CANopenConf_OK, Core.SetBitrateHardware(EBitRate.AutoDetect));
