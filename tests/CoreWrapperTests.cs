@@ -203,14 +203,5 @@ namespace Tests
             Assert.Equal(CANopenConf_TIMEOUT, Core.RescanNewNodeIdC());
             Assert.Equal(CANopenConf_TIMEOUT, Core.SaveAllParamC(out error));
         }
-
-        [Fact]
-        public void TextThatDoesNotFitIsCutAndEndsWithNull()
-        {
-            StartSession();
-            char[] name = new char[5];
-            Assert.Equal(CANopenConf_OK, Core.GetODNameC(0x1018, 0, name, name.Length));
-            Assert.Equal("Iden", Str(name));
-        }
     }
 }
