@@ -67,14 +67,14 @@ namespace CoreWrapper
 
 	    /// <summary>
 	    /// DataType arrives between the Default and Access buffers, which is why Access takes
-	    /// SizeParamIndex 8 and not 7.
+	    /// SizeParamIndex 9 and not 8.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
         public static extern CANopenConfStatus GetODC(int ODindex,
     						[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=2), Out()] char[] LowLimit, int LLSize, 
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=4), Out()] char[] HighLimit, int HLSize, 
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=6), Out()] char[] Default, int DefSize, out short DataType,
-						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=8), Out()] char[] Access, int AccSize);
+						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=9), Out()] char[] Access, int AccSize);
 
 	
 	  
@@ -87,7 +87,7 @@ namespace CoreWrapper
     						[MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=3), Out()] char[] LowLimit, int LLSize, 
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=5), Out()] char[] HighLimit, int HLSize, 
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=7), Out()] char[] Default, int DefSize, out short DataType,
-						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=9), Out()] char[] Access, int AccSize);
+						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=10), Out()] char[] Access, int AccSize);
 
 	    /// <summary>
 	    /// The extra ODindex and out subIndex shift every buffer two places to the right compared
@@ -242,14 +242,14 @@ namespace CoreWrapper
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=3), Out()] char[] LowLimit, int LLSize, 
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=5), Out()] char[] HighLimit, int HLSize, 
 						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=7), Out()] char[] Default, int DefSize, out short DataType, 
-						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=9), Out()] char[] Access, int AccSize, out int SubIndexCount);
+						    [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=10), Out()] char[] Access, int AccSize, out int SubIndexCount);
 
 	    /// <summary>
-	    /// ValueSize sits after CANopenErrorCode, hence SizeParamIndex 5; the offline flag chooses
+	    /// ValueSize sits after CANopenErrorCode, hence SizeParamIndex 4; the offline flag chooses
 	    /// stored data over bus access.
 	    /// </summary>
 	    [DllImport("CANopenConf.dll", CharSet=CharSet.Auto, SetLastError=true)]
-	    public static extern CANopenConfStatus ReadODC(int ODIndex, int SubIndex, [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=5), Out()] char[] value, out int CANopenErrorCode, int ValueSize, [MarshalAs(UnmanagedType.Bool)]bool offline);
+	    public static extern CANopenConfStatus ReadODC(int ODIndex, int SubIndex, [MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.U1, SizeParamIndex=4), Out()] char[] value, out int CANopenErrorCode, int ValueSize, [MarshalAs(UnmanagedType.Bool)]bool offline);
 
 	    /// <summary>
 	    /// The name buffer length follows at index 3.
