@@ -428,7 +428,7 @@ static int pop_event(int *kind, char *text, long size, int pop)
     return CANopenConf_OK;
 }
 
-/* J1: session and messages */
+/* session and messages */
 
 void InitializeC(void)
 {
@@ -495,7 +495,7 @@ int AbortStopAndCleanC(void)
     return CANopenConf_OK;
 }
 
-/* J2: automatic configuration */
+/* automatic configuration */
 
 int StartAutoConfC(int firstAlert, int secondAlert, int forceInteractive, int forceCustomGUI, int copyToDCF, char *fileName)
 {
@@ -619,7 +619,7 @@ int SetDcfFileNameC(const char *fileName, int cancel)
     return status;
 }
 
-/* J3: automatic verification */
+/* automatic verification */
 
 int StartAutoVerifyC(const char *cfgFileName)
 {
@@ -640,7 +640,7 @@ int StartAutoVerifyC(const char *cfgFileName)
     return CANopenConf_OK;
 }
 
-/* J4: browse the object dictionary */
+/* browse the object dictionary */
 
 int GetODCountC(int *count)
 {
@@ -703,7 +703,7 @@ int GetODNameC(int odIndex, int subIndex, char *name, int nameLength)
     return CANopenConf_OK;
 }
 
-/* J5: read and write values */
+/* read and write values */
 
 int ReadODC(int odIndex, int subIndex, char *text, int *abortCode, int valueSize, int offline)
 {
@@ -761,7 +761,7 @@ int ResetNodeC(int *canOpenError)
     return CANopenConf_OK;
 }
 
-/* J6: DCF files */
+/* DCF files */
 
 int ReadAllDictionaryObjectsToMemoryC(void)
 {
@@ -802,7 +802,7 @@ int OpenDCFFileC(const char *dcfFileName)
     return CANopenConf_OK;
 }
 
-/* J7: node identity */
+/* node identity */
 
 int GetNodeInfoEDSC(char *deviceType, int dvSize, char *vendorId, int viSize, char *productCode, int pcSize,
                     char *revision, int rSize, char *serial, int snSize)
@@ -833,7 +833,7 @@ int GetCFGNodeInfoC(const char *cfgFileName, char *picture, int pictureSize, cha
     return CANopenConf_OK;
 }
 
-/* J8: bit rate and node selection */
+/* bit rate and node selection */
 
 int SetBitrateHardware(int bitrate)
 {
@@ -917,7 +917,7 @@ int RescanNewNodeIdC(void)
     return CANopenConf_OK;
 }
 
-/* J9: LSS */
+/* LSS */
 
 int LSSConfigurateNodeIDC(unsigned char nodeId)
 {
@@ -943,7 +943,7 @@ int LSSConfigurateBitrateC(unsigned char tableSelect, int bitIndex)
     return CANopenConf_OK;
 }
 
-/* J10: codes in clear text */
+/* codes in clear text */
 
 int GetErrorCodeInClearTextC(int status, char *text, unsigned size)
 {

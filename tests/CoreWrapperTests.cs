@@ -37,7 +37,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_BrowsesTheObjectDictionary()
+        public void BrowsesTheObjectDictionary()
         {
             StartSession();
             Assert.Equal(CANopenConf_OK, Core.GetODCountC(out int count));
@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J5_ReadsWritesSavesAndResetsValues()
+        public void ReadsWritesSavesAndResetsValues()
         {
             StartSession();
             Assert.Equal(CANopenConf_OK, Write(0x2000, 0, "500"));
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J6_WritesAndOpensADcfFile()
+        public void WritesAndOpensADcfFile()
         {
             StartSession();
             Assert.Equal(CANopenConf_OK, Write(0x2000, 0, "321"));
@@ -96,7 +96,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J7_TellsTheIdentityFromEdsNodeAndCfgFile()
+        public void TellsTheIdentityFromEdsNodeAndCfgFile()
         {
             StartSession();
             Assert.Equal(CANopenConf_OK, Core.GetNodeInfoEDSC(a, 64, b, 64, c, 64, d, 64, e, 64));
@@ -111,7 +111,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J8_FindsTheBitRateAndSelectsNodes()
+        public void FindsTheBitRateAndSelectsNodes()
         {
             StartSession();
             Assert.Equal(CANopenConf_OK, Core.GetActiveBitrateC(out int rate));
@@ -132,7 +132,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J9_LssGivesTheNodeANewIdAndBitRate()
+        public void LssGivesTheNodeANewIdAndBitRate()
         {
             StartSession();
             Assert.Equal(CANopenConf_OK, Core.LSSConfigurateNodeIDC(10));
@@ -147,7 +147,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_TellsCodesInClearText()
+        public void TellsCodesInClearText()
         {
             StartSession();
             char[] text = new char[256];

@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J1_ReportsEventsMessagesAndLogsUntilAborted()
+        public void ReportsEventsMessagesAndLogsUntilAborted()
         {
             Core.InitializeC();
             char[] log = new char[8192];
@@ -89,7 +89,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_ConfiguresTheNodeAnsweringEveryEvent()
+        public void ConfiguresTheNodeAnsweringEveryEvent()
         {
             Core.InitializeC();
             char[] proposed = new char[256];
@@ -107,7 +107,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_VerifiesTheNodeAgainstACfgFile()
+        public void VerifiesTheNodeAgainstACfgFile()
         {
             CoreWrapperTests.StartSession();
             string match = Path.GetTempFileName(), other = Path.GetTempFileName();

@@ -23,7 +23,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_WritesEveryRecordOfALog()
+        public void WritesEveryRecordOfALog()
         {
             string[] lines = File.ReadAllLines(WriteLog());
             Assert.Equal(5, lines.Length);
@@ -32,7 +32,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_ReadsMessagesAndErrorFramesBackUntilEof()
+        public void ReadsMessagesAndErrorFramesBackUntilEof()
         {
             int handle = Log.OpenFileForRead(Text(WriteLog()));
             Assert.True(handle >= 0);

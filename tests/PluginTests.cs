@@ -38,7 +38,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_APluginReachesTheCoreThroughItsHostsHandles()
+        public void APluginReachesTheCoreThroughItsHostsHandles()
         {
             CoreWrapperTests.StartSession();
             var plugin = new ProbePlugin();
