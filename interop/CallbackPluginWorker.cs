@@ -75,7 +75,6 @@ namespace interop
     /// </summary>
     public delegate void TextStringDelegate(string e);
 
-    // Type: WriteDomainDelegate
     public delegate Status WriteDomainDelegate(int index, int subIndex, char[] FileName, int fileNameLength, out int CANopenErrorCode, bool offline);
 
     /// <summary>
@@ -87,10 +86,8 @@ namespace interop
     /// <param name="CANopenErrorCode"></param>
     /// <param name="offline"></param>
     /// <returns></returns>
-    // Type: WriteODDelegate
     public delegate Status WriteODDelegate(int index, int subindex, char[] value, out int CANopenErrorCode, bool offline);
 
-    // Type: GetNodeInfoDelegate
     public delegate Status GetNodeInfoDelegate(
         char[] DeviceType, int DVSize,
         char[] VendorId, int VISize,
@@ -98,18 +95,14 @@ namespace interop
         char[] Revision, int RSize,
         char[] SerialNumber, int SNSize);
 
-    // Type: ReadODDelegate
     public delegate Status ReadODDelegate(int ODIndex, int SubIndex, char[] value, out int CANopenErrorCode, int ValueSize, bool offline);
 
-    // Type: ResetNodeDelegate
     public delegate Status ResetNodeDelegate(out int canOpenError);
 
-    // Type: LSSConfigurateBitrateDelegate
-    //       bitIndex = bit timing index
-    //              E.G. 1M = 0, 800k = 1, 125k = 4, 10k = 8 
+    // bitIndex = bit timing index
+    // E.G. 1M = 0, 800k = 1, 125k = 4, 10k = 8 
     public delegate Status LSSConfigurateBitrateDelegate(Byte TableSelect, LSSBitRate bitIndex);
 
-    // Type: LSSConfigurateNodeIDDelegate
     public delegate Status LSSConfigurateNodeIDDelegate(Byte NodeID);
 
     /// <summary>
